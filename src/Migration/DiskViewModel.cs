@@ -9,9 +9,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Tammuz_SSD_Models;
-using Tammuz_SSD_Models.Migration;
-using Tammuz_SSD_Models.SSD;
+using Ralmevio_SSD_Models;
+using Ralmevio_SSD_Models.Migration;
+using Ralmevio_SSD_Models.SSD;
 
 namespace GarteZa.Migration
 {

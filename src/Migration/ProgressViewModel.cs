@@ -6,8 +6,8 @@
  */
 using Commons;
 using System.Windows.Media;
-using Tammuz_SSD_Models;
-using Tammuz_SSD_Models.SSD;
+using Ralmevio_SSD_Models;
+using Ralmevio_SSD_Models.SSD;
 
 namespace GarteZa.Migration
 {
