@@ -12,6 +12,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Windows.Input;
+using Ralmevio_SSD_Models;
 using Ralmevio_SSD_Models.Migration;
 using GarteZa.Migration;
 
@@ -183,7 +184,11 @@ namespace GarteZa
         }
         private void OnRefresh()
         {
-
+            // Disk.Refresh keeps the target but clears Source, so the source is set again from
+            // the device with its serial number, as MainViewModel does.
+            var source = Disk.Source;
+            Disk.Refresh();
+            Disk.UpdateDeviceInfo(source == null ? null : DataProvider.Drives.Values.LastOrDefault(x => x.SerialNumber == source.SerialNumber));
         }
 
         private void Copy()
@@ -338,16 +343,15 @@ namespace GarteZa
                 }
 
                 var ret = Copier.ThroughCopy(position, count);
+                status[i] = ret;
 
-                // A write failure on the target ends the loop at once and is logged; results for
-                // the other blocks are kept in status.
+                // A write failure on the target ends the loop at once and is logged; it stays in
+                // status with the results of the blocks before it.
                 if (ret == BlockStatus.CantWriteTarget)
                 {
                     this.AddLog("Failed to write to the target disk");
                     break;
                 }
-
-                status[i] = ret;
 
                 // Abort is set by OnCancel from another thread and is checked only after a whole
                 // block has finished.
@@ -367,14 +371,14 @@ namespace GarteZa
             target.ReleaseLock();
             target.UpdateProperties();
 
-            // Of the loop's exits, only an abort turns the result into failure here.
+            // An abort or a write failure on the target turns the result into failure.
             if (Copier.Abort)
             {
                 this.AddLog("Copy Aborted.");
                 return false;
             }
 
-            return true;
+            return status.Contains(BlockStatus.CantWriteTarget) == false;
         }
 
         private void OnDiskCopierStatusUpdate(PhysicalDisk disk, long currentPosition, long numberOfUnrecoveredSectors)
