@@ -42,7 +42,7 @@ namespace Ralmevio_SSD_Models.Migration
 
         public long TotalSectors { get; private set; }
 
-        public bool IsOnline { get; private set; } = true;
+        internal bool IsOnline { get; private set; } = true;
 
         internal string ImagePath { get; }
 
