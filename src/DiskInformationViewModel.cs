@@ -356,6 +356,7 @@ namespace GarteZa
                     this.Used = 0;
                     this.Free = 0;
                     this.FileSystem = "";
+                    this.OnPropertyChanged("FileSystem");
                 }
             }
 

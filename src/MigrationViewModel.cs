@@ -52,8 +52,8 @@ namespace GarteZa
         private bool _isRun;
 
         /// <summary>
-        /// Set at the start of Copy and cleared by Reset; while it is set, further starts are
-        /// ignored, and only then is cancellation accepted.
+        /// Set by Start before Copy's thread begins and cleared by Reset; while it is set, further
+        /// starts are ignored, and only then is cancellation accepted.
         /// </summary>
         public bool IsRun
         {
@@ -162,10 +162,12 @@ namespace GarteZa
         private void OnStart()
         {
             {
-                // A running copy ignores further start requests. The work runs on a separate
-                // thread, so progress and status are updated from that worker thread.
+                // A running copy ignores further start requests. IsRun is set here, before the
+                // thread starts, so a second quick start is ignored too. The work runs on a
+                // separate thread, so progress and status are updated from that worker thread.
                 if (this.IsRun == false)
                 {
+                    this.IsRun = true;
                     Thread newThread = new Thread(Copy);
                     newThread.Start();
                 }
@@ -174,10 +176,12 @@ namespace GarteZa
 
         private void OnCancel()
         {
-            // A second cancel request while one is pending does nothing.
-            if (this.IsRun==true && this.IsCanceling == false)
+            // A second cancel request while one is pending does nothing, and so does one before
+            // CopyDisk has made the copier, as there is nothing to abort yet.
+            var copier = Copier;
+            if (this.IsRun==true && this.IsCanceling == false && copier != null)
             {
-                Copier.Abort = true;
+                copier.Abort = true;
                 this.IsCanceling = true;
             }
 
@@ -193,30 +197,33 @@ namespace GarteZa
 
         private void Copy()
         {   
-            this.IsRun = true;
             Progress.Value = 0;
 
             bool success = false;
 
+            // The disks are read once, so a disk picked on the screen during the run changes
+            // neither the disks copied nor the one that gets boot setup.
+            var source = Disk.Source;
+            var target = Disk.Target;
 
             // Nothing is copied unless every check passes and the target is locked; a failed check
             // leads straight to the Failed status.
-            if (this.PrepareCopy(Disk.Source, Disk.Target))
+            if (this.PrepareCopy(source, target))
             {
                 Status.Value = MigrationStatus.Processing;
                 _begin = DateTime.Now;
-                if (this.CopyDisk(Disk.Source, Disk.Target))
+                if (this.CopyDisk(source, target))
                 {
                     // The partition style of the source decides both the bootable-drive check and
                     // how boot is set up on the target.
-                    var srcIsGPT = BootManager.IsGPT(Disk.Source.DiskIndex);
+                    var srcIsGPT = BootManager.IsGPT(source.DiskIndex);
 
-                    if (BootManager.HasBootableDrives(srcIsGPT, Disk.Source.DiskIndex))
+                    if (BootManager.HasBootableDrives(srcIsGPT, source.DiskIndex))
                     {
                         // Boot setup is tried up to five times and stops at the first success.
                         for (var i = 0; i < 5; ++i)
                         {
-                            if (BootManager.SetupBoot(srcIsGPT, Disk.Target.DiskIndex))
+                            if (BootManager.SetupBoot(srcIsGPT, target.DiskIndex))
                             {
                                 success = true;
                                 break;
