@@ -124,7 +124,7 @@ namespace GarteZa
                 {
                     // The used share of used plus free space, as a whole percent: 30 GB used and
                     // 70 GB free gives 30.
-                    return Math.Round(((selectedDevice.Drives[this.SelectedDriveIndex].UsedSpace / (selectedDevice.Drives[this.SelectedDriveIndex].FreeSpace + selectedDevice.Drives[this.SelectedDriveIndex].UsedSpace))) * 100, 0);
+                    return Math.Round(selectedDevice.Drives[this.SelectedDriveIndex].UsedSpace / (selectedDevice.Drives[this.SelectedDriveIndex].FreeSpace + selectedDevice.Drives[this.SelectedDriveIndex].UsedSpace) * 100, 0);
                 }
 
                 return 0;
@@ -483,7 +483,7 @@ namespace GarteZa
                 this.Status = DeviceStatus.NoData;
                 StatusLifeSpan = LifeSpanStatus.NotSupport;
                 this.leftLife = 0;
-                this.RunValue = 00;
+                this.RunValue = 0;
             }
 
             // These are raised on both branches, because leftLife is a plain field and RunValue

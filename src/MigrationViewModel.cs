@@ -398,7 +398,7 @@ namespace GarteZa
                 // 100 gives 40.
                 Progress.Value = Math.Floor(((double)currentPosition / disk.Size) * 100.0);
 
-                var elapsed = (DateTime.Now - _begin);
+                var elapsed = DateTime.Now - _begin;
                 // TimeSpan.Hours leaves out whole days, so a run longer than 24 hours wraps around
                 // in this text.
                 Progress.Used = string.Format("{0}:{1}:{2}",
@@ -408,7 +408,7 @@ namespace GarteZa
 
                 // Average progress per second since _begin; at position 0 it is 0, and no
                 // remaining time is shown.
-                var speed = (currentPosition / elapsed.TotalSeconds);
+                var speed = currentPosition / elapsed.TotalSeconds;
 
                 if (speed > 0)
                 {

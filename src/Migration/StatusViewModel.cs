@@ -16,7 +16,7 @@ namespace GarteZa.Migration
             set
             {
                 _value = value;
-                OnPropertyChanged("Value"); ;
+                OnPropertyChanged("Value");
             }
         }
 
