@@ -378,11 +378,9 @@ namespace GarteZa
             this.Drives = new ObservableCollection<string>(selectedDevice.Drives.Select(x => x.DriveName));
             this.OnPropertyChanged("Drives");
 
-            {
-                // Always starts on the first drive. If the drive list is empty, UpdateDriveInfo
-                // clears the usage figures.
-                this.SelectedDriveIndex = 0;
-            }
+            // Always starts on the first drive. If the drive list is empty, UpdateDriveInfo
+            // clears the usage figures.
+            this.SelectedDriveIndex = 0;
 
             // 시리얼번호
             this.SerialNo = selectedDevice.SerialNumber;

@@ -161,16 +161,14 @@ namespace GarteZa
 
         private void OnStart()
         {
+            // A running copy ignores further start requests. IsRun is set here, before the
+            // thread starts, so a second quick start is ignored too. The work runs on a
+            // separate thread, so progress and status are updated from that worker thread.
+            if (this.IsRun == false)
             {
-                // A running copy ignores further start requests. IsRun is set here, before the
-                // thread starts, so a second quick start is ignored too. The work runs on a
-                // separate thread, so progress and status are updated from that worker thread.
-                if (this.IsRun == false)
-                {
-                    this.IsRun = true;
-                    Thread newThread = new Thread(Copy);
-                    newThread.Start();
-                }
+                this.IsRun = true;
+                Thread newThread = new Thread(Copy);
+                newThread.Start();
             }
         }
 
