@@ -318,7 +318,7 @@ namespace GarteZa
             this.Drives.Add("");
         }
 
-        SSdCapacityType GetSddCapacityType(double capacity)
+        SSdCapacityType GetSsdCapacityType(double capacity)
         {
             // Compares in binary gigabytes rounded to two places, and every bound is inclusive:
             // exactly 256 gives C_256, 256.01 gives C_512, and anything above 2046 gives C_OTHER.
@@ -374,7 +374,7 @@ namespace GarteZa
             // Stored before SelectedDriveIndex is set below, because that setter reads it.
             this.selectedDevice = selectedDevice;
 
-            // draive name list SetUp;
+            // drive name list setup
             this.Drives = new ObservableCollection<string>(selectedDevice.Drives.Select(x => x.DriveName));
             this.OnPropertyChanged("Drives");
 
@@ -401,7 +401,7 @@ namespace GarteZa
             if (selectedDevice.SMART.Attributes[241].HasData)
             {
                 // LifeSpan 값
-                var capacityType = GetSddCapacityType(this.Capacity);
+                var capacityType = GetSsdCapacityType(this.Capacity);
                 var maxLifeSpan = 1d;
                 // Each capacity class maps to a limit in the same unit as usedSpan after the
                 // scaling below; C_64 shares the limit of C_32.
